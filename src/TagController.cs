@@ -77,6 +77,10 @@ namespace SingleBlog.Web.Controllers
         {
             // This endpoint is not cached and queries the database on every call.
             var tag =await _tagService.GetTagByIdAsync(tagId);
+            if (tag == null)
+            {
+                return NotFound();
+            }
             var articles = await _articleTagService.GetArticlesIdByTagId(tag.TagId);
             var miniArticleDtos = await _mapperToTagListDto.MapperToMiniDtosAsync(articles);
             var articleTag = await _mapperToTagListDto.SingleMapperToDtosAsync(miniArticleDtos, tag);

@@ -75,6 +75,7 @@ namespace SingleBlog.Tests
             SeedTags();
             Assert.Equal("{\"tagId\":2,\"tagName\":\"B\",\"articles\":[{\"articleId\":2,\"articleTitle\":\"y\",\"tagId\":2}]}",
                 await _client.GetStringAsync("/Tag/GetArticleListByTagId/2"));
+            Assert.Equal(404, (int)(await _client.GetAsync("/Tag/GetArticleListByTagId/9")).StatusCode);
         }
     }
 }
