@@ -15,7 +15,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Models;
 using Utils;
-using DateTime = System.DateTime;
 
 namespace SingleBlog.Web.Controllers
 {
