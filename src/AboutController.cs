@@ -118,7 +118,7 @@ namespace SingleBlog.Web.Controllers
             // The service's success flag becomes a status code carried in the response body.
             var Code = (await _siteTagService.AddEntityAsync(prama)) ? (int)HttpStatusCode.OK : (int)HttpStatusCode.InternalServerError;
             // The HTTP status is always 200; clients must read the code inside the body.
-            return Ok(new b<int>(Code));
+            return Ok(new ResponseCode<int>(Code));
         }
         #endregion
 

@@ -1,8 +1,8 @@
 namespace NetHelper
 {
-    public class b<T>
+    public class ResponseCode<T>
     {
-        public b(T code)
+        public ResponseCode(T code)
         {
             Code = code;
         }
