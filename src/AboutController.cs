@@ -106,17 +106,17 @@ namespace SingleBlog.Web.Controllers
         /// 添加留言,数据对象:反馈状态码 int
         /// </summary>
         [HttpPost]
-        public async Task<ActionResult> AddSiteTag(SiteTag prama)
+        public async Task<ActionResult> AddSiteTag(SiteTag siteTag)
         {
             // The server sets these fields itself and overwrites whatever the client sent, so a
             // post cannot make itself visible or start with likes.
-            prama.SitetagCreateTime = DateTime.Now;
-            prama.IsShow = 0;
-            prama.SitetagLikes = 0;
+            siteTag.SitetagCreateTime = DateTime.Now;
+            siteTag.IsShow = 0;
+            siteTag.SitetagLikes = 0;
             // The title is stored HTML-encoded, so markup in it shows as text when displayed.
-            prama.SitetagTitle = System.Web.HttpUtility.HtmlEncode(prama.SitetagTitle);
+            siteTag.SitetagTitle = System.Web.HttpUtility.HtmlEncode(siteTag.SitetagTitle);
             // The service's success flag becomes a status code carried in the response body.
-            var Code = (await _siteTagService.AddEntityAsync(prama)) ? (int)HttpStatusCode.OK : (int)HttpStatusCode.InternalServerError;
+            var Code = (await _siteTagService.AddEntityAsync(siteTag)) ? (int)HttpStatusCode.OK : (int)HttpStatusCode.InternalServerError;
             // The HTTP status is always 200; clients must read the code inside the body.
             return Ok(new ResponseCode<int>(Code));
         }
